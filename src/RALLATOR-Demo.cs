@@ -37,6 +37,8 @@ namespace QuariLor
     public List<Product> Products { get; set; } public List<Ticket> Drafts { get; set; } public List<Ticket> Sales { get; set; }
   }
 
+  public interface IClock { DateTime UtcNow { get; } }
+  public interface IStateStore { DemoState Load(); void Save(DemoState state); }
   public sealed class SystemClock : IClock { public DateTime UtcNow { get { return DateTime.UtcNow; } } }
   public static class StateCodec
   {
