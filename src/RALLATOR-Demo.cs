@@ -354,7 +354,7 @@ namespace QuariLor
       DataGridView grid = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, AllowUserToResizeRows=false, RowHeadersVisible = false, MultiSelect = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, BackgroundColor = Panel, BorderStyle = BorderStyle.None, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, EnableHeadersVisualStyles = false, Font = new Font("Segoe UI", 11), GridColor = Border };
       grid.ColumnHeadersDefaultCellStyle = new DataGridViewCellStyle { BackColor = Color.FromArgb(46, 50, 60), ForeColor = Color.White, Font = new Font("Segoe UI", 10, FontStyle.Bold), Padding = new Padding(5) };
       grid.ColumnHeadersHeight = 44;
-      grid.DefaultCellStyle = new DataGridViewCellStyle { BackColor = Card, ForeColor = Color.White, SelectionBackColor = Color.FromArgb(45, 86, 130), SelectionForeColor = Color.White, Padding=new Padding(5) };
+      grid.DefaultCellStyle = new DataGridViewCellStyle { Font = grid.Font, BackColor = Card, ForeColor = Color.White, SelectionBackColor = Color.FromArgb(45, 86, 130), SelectionForeColor = Color.White, Padding=new Padding(5) };
       grid.RowTemplate.Height = 44;
       return grid;
     }
