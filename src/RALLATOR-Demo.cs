@@ -268,8 +268,7 @@ namespace QuariLor
     public static Ticket CopyTicket(Ticket ticket)
     {
       JavaScriptSerializer serializer = new JavaScriptSerializer();
-      string text = serializer.Serialize(ticket);
-      return serializer.Deserialize<Ticket>(text);
+      return serializer.Deserialize<Ticket>(serializer.Serialize(ticket));
     }
     public static void ValidateState(DemoState data)
     {
@@ -306,7 +305,7 @@ namespace QuariLor
     }
     public static string Receipt(Ticket sale)
     {
-      System.Text.StringBuilder text = new System.Text.StringBuilder();
+      StringBuilder text = new StringBuilder();
       text.AppendLine("RALLATOR — DEMO QƏBZİ"); text.AppendLine("SINAQ ƏMƏLİYYATI • FİSKAL QƏBZ DEYİL"); text.AppendLine(new string('-', 42));
       // Shows the first 8 characters of the Id; Ids made here are 32-character hex strings, so
       // this is always long enough.
