@@ -35,7 +35,7 @@ namespace QuariLor
       totals.Dock = DockStyle.Bottom; Add(order, totals); Add(order, lines);
       body.Controls.Add(products, 0, 0); body.Controls.Add(order, 1, 0);
       Add(this, status); Add(this, block); Add(this, tables); Add(this, buttons); Add(this, body);
-      tables.Items.AddRange(Enumerable.Range(1, 10).Select(i => (object)("Masa " + i)).ToArray());
+      tables.Items.AddRange(Enumerable.Range(1, 10).Select(i => "Masa " + i).ToArray());
       tables.SelectedIndexChanged += delegate { ticket = engine.Draft((string)tables.SelectedItem); RefreshView(); };
       LoadProducts(); tables.SelectedIndex = 0;
     }
